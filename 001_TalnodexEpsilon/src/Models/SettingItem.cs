@@ -1,0 +1,9 @@
+using MvvmHelpers;
+using Xamarin.Forms;
+
+namespace Talnodex.Epsilon.Models
+{
+    public class SettingItem : BaseDataObject
+    {
+    }
+}
