@@ -16,7 +16,7 @@ namespace Talnodex.Epsilon.Models
         {
             get
             {
-                if (Status != PurchaseStatus.NotPurchased)
+                if (Status != PurchaseStatus.Locked)
                 {
                     return "ic_check_black_24dp";
                 }
@@ -28,7 +28,7 @@ namespace Talnodex.Epsilon.Models
         {
             get
             {
-                if (Status != PurchaseStatus.NotPurchased)
+                if (Status != PurchaseStatus.Locked)
                 {
                     return ColorEx.Primary;
                 }

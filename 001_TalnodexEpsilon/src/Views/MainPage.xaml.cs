@@ -9,6 +9,7 @@ using Talnodex.Epsilon.Models;
 using Talnodex.Epsilon.Renderers.AdMob;
 using Talnodex.Epsilon.Renderers.View;
 using Talnodex.Epsilon.ViewModels;
+using FormsToolkit;
 using Newtonsoft.Json;
 using PCLStorage;
 using Plugin.Connectivity;
@@ -35,6 +36,7 @@ namespace Talnodex.Epsilon.Views
             InitializeComponent();
             BindingContext = ViewModel;
             fab.Clicked += AddButtonClicked;
+            MessagingService.Current.Subscribe(Constants.MessageKeys.ConversionSelected, async service => await StartProcess());
         }
 
         protected override async void OnAppearing()
