@@ -36,6 +36,7 @@ namespace Talnodex.Epsilon.Views
             InitializeComponent();
             BindingContext = ViewModel;
             fab.Clicked += AddButtonClicked;
+            MessagingService.Current.Unsubscribe(Constants.MessageKeys.ConversionSelected);
             MessagingService.Current.Subscribe(Constants.MessageKeys.ConversionSelected, async service => await StartProcess());
         }
 
