@@ -10,6 +10,8 @@ using Xamarin.Forms.Platform.Android;
 using Application = Android.App.Application;
 using Color = Xamarin.Forms.Color;
 
+[assembly: Dependency(typeof(Talnodex.Epsilon.Droid.Providers.AndroidDevice))]
+
 namespace Talnodex.Epsilon.Droid.Providers
 {
     /// <summary>

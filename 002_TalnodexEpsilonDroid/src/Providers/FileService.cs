@@ -10,6 +10,8 @@ using System;
 using System.IO;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(Talnodex.Epsilon.Droid.Providers.FileService))]
+
 namespace Talnodex.Epsilon.Droid.Providers
 {
     public class FileService : IFileService

@@ -9,6 +9,9 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using System.Diagnostics;
 using System.Collections.Generic;
+using Rect = Android.Graphics.Rect;
+
+[assembly: Dependency(typeof(Talnodex.Epsilon.Droid.Providers.PdfService))]
 
 namespace Talnodex.Epsilon.Droid.Providers
 {

@@ -4,6 +4,8 @@ using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(Talnodex.Epsilon.Droid.Providers.ToastNotifier))]
+
 namespace Talnodex.Epsilon.Droid.Providers
 {
     /// <summary>

@@ -9,6 +9,8 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Talnodex.Epsilon.Droid.Providers.WebClientEx))]
+
 namespace Talnodex.Epsilon.Droid.Providers
 {
     public class WebClientEx : IWebClientEx

@@ -1,6 +1,8 @@
 using Talnodex.Epsilon.Renderers.AdMob;
 using Android.Gms.Ads;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Talnodex.Epsilon.Droid.Renderers.AdMob.AdMobInterstitial))]
+
 namespace Talnodex.Epsilon.Droid.Renderers.AdMob
 {
     /// <summary>

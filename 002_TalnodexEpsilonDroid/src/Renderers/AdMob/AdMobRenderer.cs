@@ -3,6 +3,8 @@ using Talnodex.Epsilon.Renderers.AdMob;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(AdMobView), typeof(Talnodex.Epsilon.Droid.Renderers.AdMob.AdMobRenderer))]
+
 namespace Talnodex.Epsilon.Droid.Renderers.AdMob
 {
     /// <summary>

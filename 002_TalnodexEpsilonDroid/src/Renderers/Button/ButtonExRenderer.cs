@@ -3,6 +3,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Talnodex.Epsilon.Renderers.Button;
 
+[assembly: ExportRenderer(typeof(ButtonEx), typeof(Talnodex.Epsilon.Droid.Renderers.Button.ButtonExRenderer))]
+
 namespace Talnodex.Epsilon.Droid.Renderers.Button
 {
     /// <summary>
