@@ -13,6 +13,7 @@ using Rg.Plugins.Popup.Services;
 using SkiaSharp;
 using StandIn;
 using Talnodex.Epsilon.Droid.Renderers.AdMob;
+using Talnodex.Epsilon.Droid.Renderers.Button;
 using Talnodex.Epsilon.Helpers;
 using Talnodex.Epsilon.IAP;
 using Talnodex.Epsilon.Interfaces;
@@ -161,6 +162,21 @@ namespace Talnodex.Epsilon.Tests
             Assert.Equal("stored.jpg", page.ViewModel.Items.Single().DisplayText);
             Assert.False(page.Find<StackLayout>("stackEmpty").IsVisible);
             Assert.Empty(page.Find<StackLayout>("stackContent").Children.OfType<AdMobView>());
+        }
+
+        [Fact]
+        public void A4_ButtonEx_IsDrawnByItsRenderer_WithItsBackgroundAndBorder()
+        {
+            var delete = Page.Find<StackLayout>("optDelete").Children.OfType<ButtonEx>().Single();
+            var drawable = (ButtonDrawable)((ButtonExRenderer)Platform.GetRenderer(delete)).Control.Background;
+            var bitmap = Android.Graphics.Bitmap.CreateBitmap(120, 120, Android.Graphics.Bitmap.Config.Argb8888);
+
+            drawable.Bounds = new Android.Graphics.Rect(0, 0, 120, 120);
+            drawable.Draw(new Android.Graphics.Canvas(bitmap));
+
+            Assert.Same(delete, drawable.Button);
+            Assert.Equal(unchecked((int)0xFFFFFFFF), bitmap.GetPixel(60, 60));
+            Assert.Equal(unchecked((int)0xFFDB7093), bitmap.GetPixel(60, 1));
         }
 
         [Fact]
