@@ -321,6 +321,7 @@ namespace Talnodex.Epsilon.Tests
 
             Assert.Equal(new[] { false, false, false, true }, new[] { "optOpen", "optShare", "optRename", "optDelete" }.Select(o => Page.Find<StackLayout>(o).IsVisible));
             Assert.Equal("Process failed", ViewModel.CurrentItem.DisplayDetail);
+            Assert.Equal(Color.Red, Page.Find<StackLayout>("stackDetail").Children.OfType<Label>().ElementAt(1).TextColor);
 
             var gone = ViewModel.Items.Last(i => i.FileStatus == FileStatus.Done);
             File.Delete(gone.Output.FilePath);
