@@ -32,12 +32,8 @@ public class Program
     {
         var builder = WebApplication.CreateBuilder(args);
         builder.Configuration["AllowedHosts"] = "*";
-        var urls = builder.Configuration["urls"];
-        if (string.IsNullOrWhiteSpace(urls))
-            builder.WebHost.UseUrls(urls = "http://127.0.0.1:5080");
-        foreach (var url in urls.Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
-            if (!Uri.TryCreate(url, UriKind.Absolute, out var uri) || !uri.IsLoopback)
-                throw new ArgumentException("MicroServer binds to 127.0.0.1 only, not " + url);
+        if (string.IsNullOrWhiteSpace(builder.Configuration["urls"]))
+            builder.WebHost.UseUrls("http://127.0.0.1:5080");
         // CompressPdfWithResult answers {"File": ..., "Size": ...} as the app's CompressResult spells it.
         builder.Services.ConfigureHttpJsonOptions(o => o.SerializerOptions.PropertyNamingPolicy = null);
         builder.Services.AddSingleton<MicroState>();
