@@ -104,7 +104,7 @@ namespace Talnodex.Epsilon.Tests
         }
 
         [Fact]
-        public async Task A1_Start_ShowsTheMainPage_LoadsTheInterstitial_AndAddsTheBanner()
+        public void A1_Start_ShowsTheMainPage_LoadsTheInterstitial_AndAddsTheBanner()
         {
             Settings.Items = "[]";
             Settings.HasAds = true;
@@ -300,7 +300,7 @@ namespace Talnodex.Epsilon.Tests
         }
 
         [Fact]
-        public void C2_Details_ShowTheItem_AndOfferOpenShareRenameOnlyWhenDone()
+        public async Task C2_Details_ShowTheItem_AndOfferOpenShareRenameOnlyWhenDone()
         {
             var item = WithFile;
             var drawer = Page.Find<Telerik.XamarinForms.Primitives.RadSideDrawer>("radSideDrawer");
@@ -316,7 +316,7 @@ namespace Talnodex.Epsilon.Tests
             items.Add(new FileItem { Input = new[] { new FileInfo { FileName = "failed.jpg" } }, Output = new FileInfo(), FileStatus = FileStatus.ConvertFailed });
             Settings.Items = JsonConvert.SerializeObject(items);
             ViewModel.LoadItemsCommand.Execute(null);
-            TestApp.Until(() => !ViewModel.IsBusy && ViewModel.Items.Count == items.Count).Wait();
+            await TestApp.Until(() => !ViewModel.IsBusy && ViewModel.Items.Count == items.Count);
             TapInfo(ViewModel.Items.Last());
 
             Assert.Equal(new[] { false, false, false, true }, new[] { "optOpen", "optShare", "optRename", "optDelete" }.Select(o => Page.Find<StackLayout>(o).IsVisible));
