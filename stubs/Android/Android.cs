@@ -184,8 +184,6 @@ namespace Android.Content
 
         public Java.Lang.Object GetParcelableExtra(string name) => _extras.TryGetValue(name, out var v) ? v as Java.Lang.Object : null;
 
-        public string GetStringExtra(string name) => _extras.TryGetValue(name, out var v) ? v as string : null;
-
         public static Intent CreateChooser(Intent target, string title)
         {
             var chooser = new Intent(ActionChooser);
