@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Android.Content;
 using Newtonsoft.Json;
@@ -151,7 +152,7 @@ namespace Talnodex.Epsilon.Tests
         }
 
         [Fact]
-        public void A3_Start_ListsAStoredItem_AndWithoutAdsHasNoBanner()
+        public async Task A3_Start_ListsAStoredItem_OnTheUiContext_AndWithoutAdsHasNoBanner()
         {
             var path = Path.Combine(Directory.CreateDirectory(TestApp.AppFolder).FullName, "stored.jpg");
             File.WriteAllBytes(path, new byte[2048]);
@@ -162,6 +163,12 @@ namespace Talnodex.Epsilon.Tests
             Assert.Equal("stored.jpg", page.ViewModel.Items.Single().DisplayText);
             Assert.False(page.Find<StackLayout>("stackEmpty").IsVisible);
             Assert.Empty(page.Find<StackLayout>("stackContent").Children.OfType<AdMobView>());
+
+            SynchronizationContext changedOn = null;
+            page.ViewModel.Items.CollectionChanged += (s, e) => changedOn = SynchronizationContext.Current;
+            var ui = UiContext.Run(() => page.ViewModel.LoadItemsCommand.Execute(null));
+            await TestApp.Until(() => ui.Idle && !page.ViewModel.IsBusy);
+            Assert.Same(ui, changedOn);
         }
 
         [Fact]
@@ -344,7 +351,7 @@ namespace Talnodex.Epsilon.Tests
         }
 
         [Fact]
-        public async Task C4_Rename_KeepsTheExtension_AndRefusesEmptyTakenOrVanishedNames()
+        public async Task C4_Rename_KeepsTheExtension_AndRefusesEmptyInvalidTakenOrVanishedNames()
         {
             var item = WithFile;
             var oldPath = item.Output.FilePath;
@@ -359,6 +366,13 @@ namespace Talnodex.Epsilon.Tests
 
             name.Text = string.Empty;
             ok.SendClicked();
+            Assert.True(File.Exists(oldPath));
+            Assert.Same(rename, Popup);
+
+            name.Text = "2024/05";
+            var ui = UiContext.Run(ok.SendClicked);
+            await TestApp.Until(() => ui.Idle);
+            Assert.Null(ui.Error);
             Assert.True(File.Exists(oldPath));
             Assert.Same(rename, Popup);
 

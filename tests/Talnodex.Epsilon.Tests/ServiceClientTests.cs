@@ -53,7 +53,7 @@ namespace Talnodex.Epsilon.Tests
         }
 
         [Fact]
-        public async Task DocumentCalls_AnswerTheirOutputNames()
+        public async Task DocumentCalls_AnswerTheirOutputNames_ForAnyFileName()
         {
             var input = Stored("%PDF-1.4 stand-in");
             var outputs = new[]
@@ -75,6 +75,11 @@ namespace Talnodex.Epsilon.Tests
             Assert.EndsWith(".docx", converted);
             Assert.Equal(new FileInfo(Path.Combine(TestApp.Service.Folder, compressed.File)).Length, compressed.Size);
             Assert.Null(await _client.CompressFile("missing.pdf"));
+
+            var named = "Q&A #2.pdf";
+            File.WriteAllText(Path.Combine(TestApp.Service.Folder, named), "%PDF-1.4 stand-in");
+            Assert.NotNull(await _client.CompressFile(named));
+            Assert.NotNull(await _client.MergeFile(new List<string> { named, input }));
         }
 
         [Fact]

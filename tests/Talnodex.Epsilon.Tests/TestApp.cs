@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Talnodex.Epsilon.Droid;
@@ -61,6 +62,40 @@ namespace Talnodex.Epsilon.Tests
             for (var i = 0; i < 200 && !condition(); i++)
                 await Task.Delay(50);
             Assert.True(condition());
+        }
+    }
+
+    /// <summary>
+    /// The UI thread's context, as a tap or a page event runs on it: what it runs sees it as
+    /// current, and what it runs throws is kept in Error, where the phone would crash.
+    /// </summary>
+    public class UiContext : SynchronizationContext
+    {
+        int _pending;
+
+        public Exception Error { get; private set; }
+
+        public bool Idle => _pending == 0;
+
+        public static UiContext Run(Action action)
+        {
+            var ui = new UiContext();
+            var old = Current;
+            SetSynchronizationContext(ui);
+            try { action(); } finally { SetSynchronizationContext(old); }
+            return ui;
+        }
+
+        public override void Post(SendOrPostCallback d, object state)
+        {
+            Interlocked.Increment(ref _pending);
+            ThreadPool.QueueUserWorkItem(_ =>
+            {
+                SetSynchronizationContext(this);
+                try { d(state); }
+                catch (Exception e) { Error = e; }
+                finally { SetSynchronizationContext(null); Interlocked.Decrement(ref _pending); }
+            });
         }
     }
 

@@ -36,7 +36,7 @@ namespace Talnodex.Epsilon.Helpers
 
         public const string Rar = ".rar";
         public const string Zip = ".zip";
-        public const string Sevenzip = ".7zip";
+        public const string Sevenzip = ".7z";
 
         public const string Msg = ".msg";
         public const string Eml = ".eml";

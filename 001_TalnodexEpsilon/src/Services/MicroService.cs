@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -19,79 +20,79 @@ namespace Talnodex.Epsilon.Services
 
         public async Task<string> ConvertFile(string fileName, string outputType)
         {
-            Uri uri = new Uri(string.Format("http://www.docservice.example/Micro/ConvertFile?fileName={0}&outputType={1}", fileName, outputType));
+            Uri uri = new Uri(string.Format("http://www.docservice.example/Micro/ConvertFile?fileName={0}&outputType={1}", WebUtility.UrlEncode(fileName), WebUtility.UrlEncode(outputType)));
             return await GetApiResult<string>(uri).ConfigureAwait(false);
         }
 
         public async Task<string> CompressFile(string fileName)
         {
-            Uri uri = new Uri(string.Format("http://www.docservice.example/Micro/CompressPdf?fileName={0}", fileName));
+            Uri uri = new Uri(string.Format("http://www.docservice.example/Micro/CompressPdf?fileName={0}", WebUtility.UrlEncode(fileName)));
             return await GetApiResult<string>(uri).ConfigureAwait(false);
         }
 
         public async Task<CompressResult> CompressFileWithResult(string fileName)
         {
-            Uri uri = new Uri(string.Format("http://www.docservice.example/Micro/CompressPdfWithResult?fileName={0}", fileName));
+            Uri uri = new Uri(string.Format("http://www.docservice.example/Micro/CompressPdfWithResult?fileName={0}", WebUtility.UrlEncode(fileName)));
             return await GetApiResult<CompressResult>(uri).ConfigureAwait(false);
         }
 
         public async Task<string> FlattenFile(string fileName)
         {
-            Uri uri = new Uri(string.Format("http://www.docservice.example/Micro/FlattenPdf?fileName={0}", fileName));
+            Uri uri = new Uri(string.Format("http://www.docservice.example/Micro/FlattenPdf?fileName={0}", WebUtility.UrlEncode(fileName)));
             return await GetApiResult<string>(uri).ConfigureAwait(false);
         }
 
         public async Task<string> MergeFile(List<string> lsFiles)
         {
-            Uri uri = new Uri(string.Format("http://www.docservice.example/Micro/MergePdf?files={0}", string.Join(";", lsFiles)));
+            Uri uri = new Uri(string.Format("http://www.docservice.example/Micro/MergePdf?files={0}", WebUtility.UrlEncode(string.Join(";", lsFiles))));
             return await GetApiResult<string>(uri).ConfigureAwait(false);
         }
 
         public async Task<string> FetchPages(string fileName, string pages)
         {
-            Uri uri = new Uri(string.Format("http://www.docservice.example/Micro/FetchPages?fileName={0}&pages={1}", fileName, pages));
+            Uri uri = new Uri(string.Format("http://www.docservice.example/Micro/FetchPages?fileName={0}&pages={1}", WebUtility.UrlEncode(fileName), WebUtility.UrlEncode(pages)));
             return await GetApiResult<string>(uri).ConfigureAwait(false);
         }
 
         public async Task<string> DeletePages(string fileName, string pages)
         {
-            Uri uri = new Uri(string.Format("http://www.docservice.example/Micro/DeletePages?fileName={0}&pages={1}", fileName, pages));
+            Uri uri = new Uri(string.Format("http://www.docservice.example/Micro/DeletePages?fileName={0}&pages={1}", WebUtility.UrlEncode(fileName), WebUtility.UrlEncode(pages)));
             return await GetApiResult<string>(uri).ConfigureAwait(false);
         }
 
         public async Task<string> RotatePages(string fileName, string pages, string degress)
         {
-            Uri uri = new Uri(string.Format("http://www.docservice.example/Micro/RotatePages?fileName={0}&pages={1}&degress={2}", fileName, pages, degress));
+            Uri uri = new Uri(string.Format("http://www.docservice.example/Micro/RotatePages?fileName={0}&pages={1}&degress={2}", WebUtility.UrlEncode(fileName), WebUtility.UrlEncode(pages), WebUtility.UrlEncode(degress)));
             return await GetApiResult<string>(uri).ConfigureAwait(false);
         }
 
         public async Task<string> ReorderPages(string fileName, string pages)
         {
-            Uri uri = new Uri(string.Format("http://www.docservice.example/Micro/ReorderPages?fileName={0}&pages={1}", fileName, pages));
+            Uri uri = new Uri(string.Format("http://www.docservice.example/Micro/ReorderPages?fileName={0}&pages={1}", WebUtility.UrlEncode(fileName), WebUtility.UrlEncode(pages)));
             return await GetApiResult<string>(uri).ConfigureAwait(false);
         }
 
         public async Task<string> ExtractText(string fileName)
         {
-            Uri uri = new Uri(string.Format("http://www.docservice.example/Micro/ExtractText?fileName={0}", fileName));
+            Uri uri = new Uri(string.Format("http://www.docservice.example/Micro/ExtractText?fileName={0}", WebUtility.UrlEncode(fileName)));
             return await GetApiResult<string>(uri).ConfigureAwait(false);
         }
 
         public async Task<string> ExtractImage(string fileName)
         {
-            Uri uri = new Uri(string.Format("http://www.docservice.example/Micro/ExtractImage?fileName={0}", fileName));
+            Uri uri = new Uri(string.Format("http://www.docservice.example/Micro/ExtractImage?fileName={0}", WebUtility.UrlEncode(fileName)));
             return await GetApiResult<string>(uri).ConfigureAwait(false);
         }
 
         public async Task<string> EncryptPdf(string fileName, string userPassword, string ownerPassword)
         {
-            Uri uri = new Uri(string.Format("http://www.docservice.example/Micro/EncryptPdf?fileName={0}&userPassword={1}&ownerPassword={2}", fileName, userPassword, ownerPassword));
+            Uri uri = new Uri(string.Format("http://www.docservice.example/Micro/EncryptPdf?fileName={0}&userPassword={1}&ownerPassword={2}", WebUtility.UrlEncode(fileName), WebUtility.UrlEncode(userPassword), WebUtility.UrlEncode(ownerPassword)));
             return await GetApiResult<string>(uri).ConfigureAwait(false);
         }
 
         public async Task<string> DecryptPdf(string fileName, string userPassword, string ownerPassword)
         {
-            Uri uri = new Uri(string.Format("http://www.docservice.example/Micro/DecryptPdf?fileName={0}&userPassword={1}&ownerPassword={2}", fileName, userPassword, ownerPassword));
+            Uri uri = new Uri(string.Format("http://www.docservice.example/Micro/DecryptPdf?fileName={0}&userPassword={1}&ownerPassword={2}", WebUtility.UrlEncode(fileName), WebUtility.UrlEncode(userPassword), WebUtility.UrlEncode(ownerPassword)));
             return await GetApiResult<string>(uri).ConfigureAwait(false);
         }
 

@@ -37,12 +37,9 @@ namespace Talnodex.Epsilon.ViewModels
         {
             IsBusy = true;
 
-            await Task.Run(() =>
-            {
-                var items = JsonConvert.DeserializeObject<System.Collections.Generic.List<FileItem>>(Settings.Items);
-                Items.ReplaceRange(items);
-                OnPropertyChanged(nameof(IsItemsEmpty));
-            });
+            var items = await Task.Run(() => JsonConvert.DeserializeObject<System.Collections.Generic.List<FileItem>>(Settings.Items));
+            Items.ReplaceRange(items);
+            OnPropertyChanged(nameof(IsItemsEmpty));
 
             IsBusy = false;
         }

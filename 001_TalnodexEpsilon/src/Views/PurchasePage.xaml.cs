@@ -22,8 +22,8 @@ namespace Talnodex.Epsilon.Views
         {
             InitializeComponent();
 
-            // wait is in minutes; the text below shows only Hours and Minutes, so 1500 (25 h)
-            // reads as "1 hours, 0 minutes" because whole days are dropped.
+            // wait is in minutes; the text below shows whole hours (days included) and minutes,
+            // so 1500 reads as "25 hours, 0 minutes".
             var time = TimeSpan.FromMinutes(wait);
 
             FormattedString formattedValue = new FormattedString
@@ -33,7 +33,7 @@ namespace Talnodex.Epsilon.Views
                     new Span { Text = "Unlimited Compress ", FontAttributes = FontAttributes.Bold},
                     new Span { Text = "once and have your conversion within seconds" },
                     new Span { Text = Environment.NewLine + "or" + Environment.NewLine },
-                    new Span { Text = $"Wait for: {time.Hours} hours, {time.Minutes} minutes" },
+                    new Span { Text = $"Wait for: {(int)time.TotalHours} hours, {time.Minutes} minutes" },
                 }
             };
 

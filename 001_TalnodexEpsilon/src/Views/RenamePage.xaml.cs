@@ -33,8 +33,9 @@ namespace Talnodex.Epsilon.Views {
         }
 
         async void OK_OnClicked(object sender, EventArgs e) {
-            // An empty name would produce a file that is only an extension.
-            if (txtRename.Text.Length <= 0) return;
+            // An empty name would produce a file that is only an extension; a path separator or
+            // another character not allowed in a file name would make the move fail.
+            if (txtRename.Text.Length <= 0 || txtRename.Text.IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) >= 0) return;
 
             // Recreate full file path
             var extension = System.IO.Path.GetExtension(_fileItem.Output.FilePath);
