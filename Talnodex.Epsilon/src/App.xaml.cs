@@ -37,7 +37,7 @@ namespace Talnodex.Epsilon
             }
 
             var deviceOperaciones = DependencyService.Get<IDevice>();
-            var op = new ViewModels.AlphaViewModel();
+            var op = new ViewModels.ServiceViewModel();
             // This runs on every start, not only the first.
             op.GetLastUsed(CrossDeviceInfo.Current.Id, CrossDeviceInfo.Current.Model, CrossDeviceInfo.Current.Version, deviceOperaciones.PackageName);
         }

@@ -15,7 +15,7 @@ namespace Talnodex.Epsilon.Tests
 {
     public class ServiceClientTests
     {
-        readonly AlphaViewModel _client = new AlphaViewModel();
+        readonly ServiceViewModel _client = new ServiceViewModel();
         readonly string _deviceId = Guid.NewGuid().ToString();
 
         public ServiceClientTests()
@@ -89,7 +89,7 @@ namespace Talnodex.Epsilon.Tests
             HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:9");
             try
             {
-                var client = new AlphaViewModel();
+                var client = new ServiceViewModel();
                 Assert.Null(await client.GetLastUsed(_deviceId));
                 Assert.Null(await client.CompressFileWithResult("a.pdf"));
                 Assert.Equal(0, await client.CanProcess(_deviceId));

@@ -13,7 +13,7 @@ using Talnodex.Epsilon.IAP;
 
 namespace Talnodex.Epsilon.ViewModels
 {
-    public class CartViewModel : AlphaViewModel
+    public class CartViewModel : ServiceViewModel
     {
         public ObservableRangeCollection<CartItem> AvailableItems { get; } = new ObservableRangeCollection<CartItem>();
         public ObservableRangeCollection<CartItem> PurchasedItems { get; } = new ObservableRangeCollection<CartItem>();

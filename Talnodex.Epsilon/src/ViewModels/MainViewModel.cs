@@ -13,7 +13,7 @@ using Talnodex.Epsilon.Helpers;
 
 namespace Talnodex.Epsilon.ViewModels
 {
-    public class MainViewModel : AlphaViewModel
+    public class MainViewModel : ServiceViewModel
     {
         public ObservableRangeCollection<FileItem> Items { get; } = new ObservableRangeCollection<FileItem>();
         public Command LoadItemsCommand { get; set; }

@@ -6,7 +6,7 @@ using MvvmHelpers;
 
 namespace Talnodex.Epsilon.ViewModels
 {
-    public class SettingsViewModel : AlphaViewModel
+    public class SettingsViewModel : ServiceViewModel
     {
         public ObservableRangeCollection<CompressOption> Options { get; } = new ObservableRangeCollection<CompressOption>();
         public Command LoadOptionsCommand { get; set; }

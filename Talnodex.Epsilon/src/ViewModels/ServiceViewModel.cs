@@ -5,7 +5,7 @@ using Talnodex.Epsilon.Services;
 
 namespace Talnodex.Epsilon.ViewModels
 {
-    public class AlphaViewModel : BaseNavigationViewModel
+    public class ServiceViewModel : BaseNavigationViewModel
     {
         public async Task<string> ConvertFile(string fileName, string outputType)
         {
