@@ -20,7 +20,7 @@ using Rg.Plugins.Popup.Services;
 using Telerik.XamarinForms.Primitives;
 using Xamarin.Forms;
 using FileInfo = Talnodex.Epsilon.Models.FileInfo;
-using Picker = Plugin.Media.Abstractions.PickMediaOptions;
+using PickMediaOptions = Plugin.Media.Abstractions.PickMediaOptions;
 using Permission = Plugin.Permissions.Abstractions.Permission;
 
 namespace Talnodex.Epsilon.Views
@@ -229,7 +229,7 @@ namespace Talnodex.Epsilon.Views
                 return;
             }
             ViewModel.IsBusy = true;
-            var media = await CrossMedia.Current.PickPhotoAsync(new Picker
+            var media = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions
             {
                 CompressionQuality = Helpers.Settings.CustomCompressLevel,
                 PhotoSize = (Plugin.Media.Abstractions.PhotoSize)Helpers.Settings.PhotoSize,
@@ -281,8 +281,8 @@ namespace Talnodex.Epsilon.Views
             var fileItems = JsonConvert.DeserializeObject<List<FileItem>>(Helpers.Settings.Items);
             // True when no stored item has this Id; the new item is added to the top only then, so
             // a repeated Id is not stored twice.
-            var any = fileItems.All(p => p.Id != fileItem.Id);
-            if (any)
+            var isNew = fileItems.All(p => p.Id != fileItem.Id);
+            if (isNew)
             {
                 fileItems.Insert(0, fileItem);
                 Helpers.Settings.Items = JsonConvert.SerializeObject(fileItems);

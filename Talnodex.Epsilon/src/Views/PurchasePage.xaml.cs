@@ -109,7 +109,7 @@ namespace Talnodex.Epsilon.Views
         {
             // The listener for "ConversionSelected" does the conversion; the popup closes
             // afterwards.
-            MessagingService.Current.SendMessage("ConversionSelected");
+            MessagingService.Current.SendMessage(Constants.MessageKeys.ConversionSelected);
             await PopupNavigation.Instance.PopAsync();
         }
     }

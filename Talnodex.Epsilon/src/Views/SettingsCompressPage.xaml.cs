@@ -146,7 +146,7 @@ namespace Talnodex.Epsilon.Views
             }
             
             // Other screens are told that settings changed before the popup closes.
-            MessagingService.Current.SendMessage("SettingsChanged");
+            MessagingService.Current.SendMessage(Constants.MessageKeys.SettingsChanged);
             await PopupNavigation.Instance.PopAsync();
         }
         

@@ -16,8 +16,8 @@ namespace Talnodex.Epsilon.Views
             // once. Without it, each new instance would add another subscription under the same
             // key, and every settings change would run UpdateSettingDetails once per page ever
             // built.
-            FormsToolkit.MessagingService.Current.Unsubscribe("SettingsChanged");
-            FormsToolkit.MessagingService.Current.Subscribe("SettingsChanged", (FormsToolkit.IMessagingService service) =>
+            FormsToolkit.MessagingService.Current.Unsubscribe(Constants.MessageKeys.SettingsChanged);
+            FormsToolkit.MessagingService.Current.Subscribe(Constants.MessageKeys.SettingsChanged, (FormsToolkit.IMessagingService service) =>
             {
                 UpdateSettingDetails();
             });

@@ -141,7 +141,7 @@ namespace Talnodex.Epsilon.Views
             }
 
             // Sent even when no radio is checked, in which case nothing was saved.
-            MessagingService.Current.SendMessage("SettingsChanged");
+            MessagingService.Current.SendMessage(Constants.MessageKeys.SettingsChanged);
             await PopupNavigation.Instance.PopAsync(true);
         }
     }
