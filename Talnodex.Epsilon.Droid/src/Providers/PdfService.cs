@@ -90,8 +90,8 @@ namespace Talnodex.Epsilon.Droid.Providers
         {
             var result = new List<int>();
 
-            var viewRatio = (double)viewWidth / (double)viewHeight;
-            var pdfRatio = (double)pdfWidth / (double)pdfHeight;
+            var viewRatio = (double)viewWidth / viewHeight;
+            var pdfRatio = (double)pdfWidth / pdfHeight;
             int newPdfWidth = 0;
             int newPdfHeight = 0;
 

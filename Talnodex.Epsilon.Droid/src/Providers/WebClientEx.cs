@@ -160,7 +160,7 @@ namespace Talnodex.Epsilon.Droid.Providers
                             {
                                 TotalLength = total,
                                 DataArray = totalBytes.ToArray(),
-                                Percentage = (((double)totalRead * 1d) / ((double)total * 1d) * 100)
+                                Percentage = (double)totalRead / total * 100
                             });
                         }
                     }

@@ -36,8 +36,7 @@ namespace Talnodex.Epsilon.Helpers
                 len = len / 1024;
             }
 
-            string result = String.Format("{0:0.00} {1}", len, sizeNames[order]);
-            return result;
+            return String.Format("{0:0.00} {1}", len, sizeNames[order]);
         }
         public static byte[] ToBytes(this Stream input)
         {

@@ -15,12 +15,10 @@ namespace Talnodex.Epsilon.Droid.Renderers.AdMob
 
         public AdMobInterstitial()
         {
-            var context = Android.App.Application.Context;
-            _ad = new InterstitialAd(context);
+            _ad = new InterstitialAd(Android.App.Application.Context);
 
             // The listener holds this wrapper so that OnAdClosed can call Load again.
-            var listener = new InterstitialAdListener(this, _ad);
-            _ad.AdListener = listener;
+            _ad.AdListener = new InterstitialAdListener(this, _ad);
         }
 
         public string AdUnitId
