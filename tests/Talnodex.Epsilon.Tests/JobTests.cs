@@ -384,7 +384,7 @@ namespace Talnodex.Epsilon.Tests
             name.Text = "renamed";
             ok.SendClicked();
             var newPath = Path.Combine(TestApp.AppFolder, "renamed.jpg");
-            await TestApp.Until(() => Popup == null && ViewModel.Items.Any(i => i.Id == item.Id && i.Output.FilePath == newPath) && !ViewModel.IsBusy);
+            await TestApp.Until(() => Popup == null && !ViewModel.IsBusy && ViewModel.Items.Any(i => i.Id == item.Id && i.Output.FilePath == newPath));
             Assert.False(File.Exists(oldPath));
             Assert.True(File.Exists(newPath));
             Assert.Equal("renamed.jpg", Stored.Single(i => i.Id == item.Id).Output.FileName);
@@ -404,13 +404,14 @@ namespace Talnodex.Epsilon.Tests
         {
             var item = WithFile;
             var gone = ViewModel.Items.First(i => i.FileStatus == FileStatus.Done && !File.Exists(i.Output.FilePath));
+            var count = ViewModel.Items.Count;
 
             TapInfo(item);
             TapOption("optDelete");
-            await TestApp.Until(() => !ViewModel.Items.Any(i => i.Id == item.Id) && !ViewModel.IsBusy);
+            await TestApp.Until(() => ViewModel.Items.Count == count - 1 && !ViewModel.IsBusy);
             TapInfo(ViewModel.Items.Single(i => i.Id == gone.Id));
             TapOption("optDelete");
-            await TestApp.Until(() => !ViewModel.Items.Any(i => i.Id == gone.Id) && !ViewModel.IsBusy);
+            await TestApp.Until(() => ViewModel.Items.Count == count - 2 && !ViewModel.IsBusy);
 
             Assert.False(File.Exists(item.Output.FilePath));
             Assert.DoesNotContain(Stored, i => i.Id == item.Id || i.Id == gone.Id);
